@@ -157,6 +157,8 @@ public class BlockManager : MonoBehaviour
         // below the top corner.
         Vector2[] indexes = new Vector2[46];
         indexes[0] = getBlockCoordinatesFromPosition(playerPos + new Vector2(-blockSize,3*blockSize));
+        indexes[0] = new Vector2(GenerationUtility.mapToArray((int)indexes[0].x, windMap.width),
+                                 GenerationUtility.mapToArray((int)indexes[0].y, windMap.height));
         int counter = 1;
         for (int i = 1;i < 4; i++){
             // Each coordinate is wrapped by mapToArray into the map's width or height.

@@ -28,10 +28,9 @@ public class NetController : MonoBehaviour
         _originLink.transform.position = origin;
         links = new List<Rigidbody2D>() { _netHandle1.GetComponent<Rigidbody2D>() };
 
-        links.AddRange(SpawnHalfChain(_originLink, origin, -offset, _initialLengthPerCharacter / _linksPerCharacter, _netHandle1));
         // The first half is built outward from the origin, so it is reversed to run from handle 1
         // toward the origin.
-        links.Reverse();
+        links.AddRange(Enumerable.Reverse(SpawnHalfChain(_originLink, origin, -offset, _initialLengthPerCharacter / _linksPerCharacter, _netHandle1)));
         links.Add(_originLink);
 
         links.AddRange(SpawnHalfChain(_originLink, origin, offset, _initialLengthPerCharacter / _linksPerCharacter, _netHandle2));

@@ -12,9 +12,7 @@ public class WindSFX : MonoBehaviour
     [Header("Volume Controls")]
     [SerializeField]
     private AnimationCurve VolumeHeavy;
-    /// <summary>
-    /// VolumeMedium and PitchMedium are not serialized, so the inspector never sets them.
-    /// </summary>
+    [SerializeField]
     private AnimationCurve VolumeMedium;
     [SerializeField]
     private AnimationCurve VolumeLight;
@@ -22,6 +20,7 @@ public class WindSFX : MonoBehaviour
     [Header("Pitch Controls")]
     [SerializeField]
     private AnimationCurve PitchLight;
+    [SerializeField]
     private AnimationCurve PitchMedium;
     [SerializeField]
     private AnimationCurve PitchHeavy;

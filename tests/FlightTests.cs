@@ -1,0 +1,94 @@
+using UnityEngine;
+using Xunit;
+
+public class FlightTests : GameTest
+{
+    static GameObject Kite()
+    {
+        GameObject kite = null;
+        Host.Reset();
+        Scene(() => kite = PlayScene.Kite("Kite", 0, 100, null));
+        return kite;
+    }
+
+    [Fact]
+    public void HoldingTheAxisTurnsTheKiteOneWayAndTheOppositeValueTheOtherWay()
+    {
+        float Orientation(float vertical)
+        {
+            GameObject kite = Kite();
+            Host.Axis("Vertical0", vertical);
+            Frames(25);
+            Assert.True(kite.GetComponent<FlightInfo>().Speed > 1);
+            Assert.True(kite.GetComponent<FlightPattern>().Pattern.Glide > 0);
+            return kite.GetComponent<FlightInfo>().OrientationSignedNormalized;
+        }
+        float up = Orientation(1), none = Orientation(0), down = Orientation(-1);
+        Assert.True(up > 0);
+        Assert.True(down < none && none < up);
+    }
+
+    [Fact]
+    public void SwapAndInvertApplyOnlyWithoutDirectionBasedInput()
+    {
+        Vector2 Read(bool directional)
+        {
+            FlightControls controls = Kite().GetComponent<FlightControls>();
+            controls.InputSchemes[0].SwitchAxis = true;
+            controls.InputSchemes[0].InvertVertical = true;
+            controls.UseDirectionBasedInput = directional;
+            Host.Axis("Horizontal0", 0.25f);
+            Host.Axis("Vertical0", 0.75f);
+            Frames(1);
+            return controls.inputAxesRaw;
+        }
+        Assert.Equal(new Vector2(0.75f, -0.25f), Read(false));
+        Assert.Equal(new Vector2(0.25f, 0.75f), Read(true));
+    }
+
+    [Fact]
+    public void HeldPullTriggersOncePerCooldown()
+    {
+        FlightControls controls = Kite().GetComponent<FlightControls>();
+        controls.TriggerCooldown = 0.05f;
+        Host.Axis("Pull0", 1);
+        int pulls = 0;
+        for (int i = 0; i < 10; i++)
+        {
+            Frames(1);
+            if (controls.TMP_TRIGGER_PULL) pulls++;
+        }
+        Assert.Equal(3, pulls);
+    }
+
+    [Fact]
+    public void ATouchDragOnTheLeftHalfSteersOnlySchemeOne()
+    {
+        GameObject left = null, right = null;
+        Scene(() =>
+        {
+            left = PlayScene.Kite("Left", 0, 100, null);
+            right = PlayScene.Kite("Right", 10, 100, null);
+        });
+        left.GetComponent<FlightControls>().InputSchemeIndex = 1;
+        right.GetComponent<FlightControls>().InputSchemeIndex = 2;
+        Host.Touches.Add(new Touch { position = new Vector2(100, 500), phase = TouchPhase.Began });
+        Frames(1);
+        // dragged up by half of 5% of the screen height: full scale is 54 px
+        Host.Touches[0] = new Touch { position = new Vector2(100, 527), phase = TouchPhase.Moved };
+        Frames(1);
+        Vector2 steered = left.GetComponent<FlightControls>().inputAxesRaw;
+        Assert.Equal(-0.25f, steered.x, 4);
+        Assert.Equal(-0.25f, steered.y, 4);
+        Assert.Equal(Vector2.zero, right.GetComponent<FlightControls>().inputAxesRaw);
+    }
+
+    [Fact]
+    public void PowerMeansKeepTheSignAndAreZeroWithoutWeight()
+    {
+        Assert.Equal(-0.5f, Math01.RMQ_Normalized(new[] { -0.5f, -0.5f }), 4);
+        Assert.Equal(0f, Math01.RMQ_Normalized_Weightened(new[] { 3f, 1, -3f, 1 }), 4);
+        Assert.Equal(0f, Math01.RMEXP_Weightened(2, new[] { 0.5f, 0, 0.7f, 0 }));
+        Assert.Equal(Mathf.Sqrt(0.1f), Math01.RMEXP_Weightened(2, new[] { 1f, 1, 0f, 9 }), 4);
+    }
+}
