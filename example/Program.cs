@@ -24,7 +24,7 @@ public static class Program
         scene.StartButton.onClick.Invoke();
         GameObject[] kites = scene.Solo ? new[] { scene.KiteSolo } : new[] { scene.KiteRed, scene.KiteBlack };
 
-        for (int frame = 1; !scene.EndScreenGraphics.activeSelf && Time.time < 120; frame++)
+        for (int frame = 1; !scene.EndScreenGraphics.activeSelf && !Host.QuitRequested && Time.time < 120; frame++)
         {
             for (int i = 0; i < 5; i++) Host.Axis("Vertical" + i, hold);
             Host.Frame();

@@ -52,12 +52,12 @@ public class OptionTests : GameTest
         screen.disableCanvas();
 
         Assert.False(screen.GetComponent<Canvas>().enabled);
-        Assert.Equal(0, PlayerPrefs.GetInt("Screenshake"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Screenshake", -1));
         Assert.Equal(3, PlayerPrefs.GetFloat("Camera LA Strength"));
         Assert.Equal(2, PlayerPrefs.GetInt("Input Type 1"));
         Assert.Equal(1, PlayerPrefs.GetInt("Invert Axis 1"));
         Assert.Equal(1, PlayerPrefs.GetInt("Input Type 2"));
-        Assert.Equal(0, PlayerPrefs.GetInt("Invert Axis 2"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Invert Axis 2", -1));
 
         screen.moveToCanvas("Options");
         Frames(100);

@@ -173,8 +173,6 @@ namespace UnityEngine
         public Vector3 localScale { get => scale; set => scale = value; }
         public Vector3 right => rot * Vector3.right;
         public Vector3 up => rot * Vector3.up;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Transform parent { get => parentTransform; set => SetParent(value); }
 
         /// <summary>Keeps the world position.</summary>

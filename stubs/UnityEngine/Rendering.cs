@@ -42,7 +42,6 @@ namespace UnityEngine
         public int positionCount;
         Vector3[] positions = new Vector3[0];
         public void SetPositions(Vector3[] values) => positions = (Vector3[])values.Clone();
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class MeshFilter : Component { public Mesh mesh; }
