@@ -4,16 +4,23 @@ using Xunit;
 
 public class RoundTests : GameTest
 {
+    /// <summary>The play scene after its first frame and a press of the start button.</summary>
+    static PlayScene Round(bool solo)
+    {
+        var scene = new PlayScene(solo);
+        Scene(scene.Build);
+        Frames(1);
+        scene.StartButton.onClick.Invoke();
+        return scene;
+    }
+
     [Fact]
     public void StartButtonStartsASoloRoundWithTheStoredOptions()
     {
         PlayerPrefs.SetInt("Input Type 1", 2);
         PlayerPrefs.SetInt("Screenshake", 0);
         PlayerPrefs.SetFloat("Camera LA Strength", 4);
-        var scene = new PlayScene(true);
-        Scene(scene.Build);
-        Frames(1);
-        scene.StartButton.onClick.Invoke();
+        PlayScene scene = Round(true);
         Frames(1);
 
         Assert.False(scene.KiteRed.activeSelf || scene.KiteBlack.activeSelf || scene.Net.activeSelf);
@@ -33,10 +40,7 @@ public class RoundTests : GameTest
     [Fact]
     public void APairRoundKeepsBothKitesAndTheNetOnSeparateSchemes()
     {
-        var scene = new PlayScene(false);
-        Scene(scene.Build);
-        Frames(1);
-        scene.StartButton.onClick.Invoke();
+        PlayScene scene = Round(false);
         Frames(1);
         Assert.True(scene.KiteRed.activeSelf && scene.KiteBlack.activeSelf && scene.Net.activeSelf);
         Assert.False(scene.KiteSolo.activeSelf);
@@ -109,10 +113,7 @@ public class RoundTests : GameTest
     [Fact]
     public void LandingEndsTheRoundRecordsTheScoreOnceAndSlidesToTheEndScreen()
     {
-        var scene = new PlayScene(true);
-        Scene(scene.Build);
-        Frames(1);
-        scene.StartButton.onClick.Invoke();
+        PlayScene scene = Round(true);
         for (int i = 0; i < 6000 && !scene.EndScreenGraphics.activeSelf; i++) Frames(1);
         Frames(100);
 
