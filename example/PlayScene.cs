@@ -101,7 +101,10 @@ public class PlayScene
         spawner.offsetFromPlayer = 6;
         spawner.bottom = 2;
         spawner.top = 90;
+        // the counter's layer meets only the birds' layer, as the project's layer collision matrix sets it
         GameObject counter = Object("Bird Counter", 0, -1000, typeof(BoxCollider2D), typeof(BirdCounter));
+        counter.layer = 11;
+        for (int layer = 0; layer < 32; layer++) Physics2D.IgnoreLayerCollision(counter.layer, layer, layer != bird.layer);
         counter.GetComponent<BoxCollider2D>().size = new Vector2(40, 24);
         counter.GetComponent<BoxCollider2D>().isTrigger = true;
         GameObject ground = Object("Ground", 0, -1, typeof(BoxCollider2D));

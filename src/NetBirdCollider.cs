@@ -44,11 +44,11 @@ public class NetBirdCollider : MonoBehaviour
         var minIndex = Mathf.Min(index1, index2);
         var maxIndex = Mathf.Max(index1, index2);
 
-        // Picks the shorter arc between the two handle points; when the indices are far apart the
-        // arc wraps past the end of the list.
-        if (maxIndex - minIndex < hull.Count >> 1)
+        // Takes the longer arc between the two handle points, the net's bag; when the indices are
+        // close together the arc wraps past the end of the list.
+        if (maxIndex - minIndex < hull.Count / 2f)
         {
-            // Wrapped arc, e.g. count 10, handles at 1 and 8: points 8, 9, 0, 1.
+            // Wrapped arc, e.g. count 10, handles at 1 and 3: points 3, 4, ..., 9, 0, 1.
             return hull.Skip(maxIndex).Concat(hull.Take(minIndex + 1));
         }
         return hull.GetRange(minIndex, maxIndex - minIndex + 1);

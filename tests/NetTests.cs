@@ -36,9 +36,15 @@ public class NetTests : GameTest
     }
 
     [Fact]
-    public void ConvexHullKeepsOnlyTheOutline()
+    public void ANetHangingInAVKeepsItsBag()
     {
-        var points = new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(1, 1), new Vector2(2, 2), new Vector2(0, 2), new Vector2(1, 0) };
-        Assert.Equal(new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, 2), new Vector2(0, 2) }, points.GetConvexHull().ToArray());
+        var scene = new PlayScene(false);
+        Scene(scene.Build);
+        Frames(55);
+        NetController net = scene.Net.GetComponent<NetController>();
+        Vector2 lowest = net.links.Select(l => l.position).OrderBy(p => p.y).First();
+        Vector2[] edge = scene.Net.GetComponent<EdgeCollider2D>().points;
+        Assert.Equal(new[] { net.GetHandle2().transform.position.x, lowest.x, net.GetHandle1().transform.position.x }, edge.Select(p => p.x));
+        Assert.Equal(lowest.y, edge[1].y);
     }
 }

@@ -110,11 +110,25 @@ public class RoundTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
+    /// <summary>Sees the same trigger entries as the bird counter beside it, and keeps whether each was a bird.</summary>
+    class Entries : MonoBehaviour
+    {
+        public readonly System.Collections.Generic.List<bool> birds = new System.Collections.Generic.List<bool>();
+        void OnTriggerEnter2D(Collider2D other) => birds.Add(other.GetComponent<Bird>());
+    }
+
     [Fact]
     public void LandingEndsTheRoundRecordsTheScoreOnceAndSlidesToTheEndScreen()
     {
         PlayScene scene = Round(true);
-        for (int i = 0; i < 6000 && !scene.EndScreenGraphics.activeSelf; i++) Frames(1);
+        BirdCounter counter = scene.MainCamera.GetComponent<EndScreen>().birdCounter;
+        Entries entries = counter.gameObject.AddComponent<Entries>();
+        bool kiteInCounter = false;
+        for (int i = 0; i < 6000 && !scene.EndScreenGraphics.activeSelf; i++)
+        {
+            Frames(1);
+            kiteInCounter |= System.Array.IndexOf(Physics2D.OverlapCircleAll(scene.KiteSolo.transform.position, 2), counter.GetComponent<Collider2D>()) >= 0;
+        }
         Frames(100);
 
         Assert.True(scene.EndScreenGraphics.activeSelf);
@@ -122,7 +136,9 @@ public class RoundTests : GameTest
         Assert.Equal(Vector2.zero, scene.KiteSolo.GetComponent<Rigidbody2D>().velocity);
         Assert.NotNull(GameObject.FindGameObjectWithTag("Impact"));
         int caught = int.Parse(scene.Caught.text);
-        Assert.True(caught > 0);
+        Assert.Equal(entries.birds.Count, caught);
+        Assert.All(entries.birds, Assert.True);
+        Assert.True(kiteInCounter);
         Assert.Equal(caught.ToString(), scene.Highscore.text);
         Assert.Equal("Birdos caught: " + caught, scene.BirdTotal.GetComponentInChildren<Text>().text);
         Assert.Equal(caught, PlayerPrefs.GetInt("currBirds"));

@@ -1,5 +1,5 @@
 // Plain stand-in for the Unity engine: a plain 2D physics step (bodies, distance and spring joints,
-// overlap of circles, axis-aligned boxes and edges, collision and trigger messages, no bounce).
+// overlap of circles, axis-aligned boxes and edges, collision and trigger messages, no bounce, ignored layer pairs).
 // Written from what the game's scripts call.
 using System;
 using System.Collections.Generic;
@@ -177,7 +177,15 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
-        internal static HashSet<(int, int)> contacts = new HashSet<(int, int)>();
+        internal static HashSet<(int, int)> contacts = new HashSet<(int, int)>(), ignoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>The physics step sends no collision or trigger message for a pair of these layers.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignoredLayers.Add(key);
+            else ignoredLayers.Remove(key);
+        }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
             Host.Live<Collider2D>().Where(c => c.Hits(point, radius)).ToArray();
@@ -198,6 +206,7 @@ namespace UnityEngine
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra is null && rb is null) || ra == rb || !a.Hits(b)) continue;
+                    if (ignoredLayers.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)))) continue;
                     var key = (Math.Min(a.id, b.id), Math.Max(a.id, b.id));
                     now.Add(key);
                     bool began = !contacts.Contains(key);
