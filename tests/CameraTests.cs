@@ -31,7 +31,8 @@ public class CameraTests : GameTest
         });
         Frames(100);
         Vector3 cam = follow.transform.position;
-        Assert.True(cam.x > 5 && cam.y > 0 && cam.z == -10);
+        // the midpoint is at x 5: the lead along the velocity adds up to 30, the rumble up to 5 in x and in y
+        Assert.True(cam.x > 20 && cam.y > 0 && cam.z == -10);
         Assert.False(follow.GetComponent<Camera>().enabled);
 
         intro.isStarted = true;

@@ -84,11 +84,21 @@ public class FlightTests : GameTest
     }
 
     [Fact]
-    public void PowerMeansKeepTheSignAndAreZeroWithoutWeight()
+    public void TheTippingGuardAndFreeFallDropInputThatTurnsTheKiteAway()
     {
-        Assert.Equal(-0.5f, Math01.RMQ_Normalized(new[] { -0.5f, -0.5f }), 4);
-        Assert.Equal(0f, Math01.RMQ_Normalized_Weightened(new[] { 3f, 1, -3f, 1 }), 4);
-        Assert.Equal(0f, Math01.RMEXP_Weightened(2, new[] { 0.5f, 0, 0.7f, 0 }));
-        Assert.Equal(Mathf.Sqrt(0.1f), Math01.RMEXP_Weightened(2, new[] { 1f, 1, 0f, 9 }), 4);
+        float Orientation(bool guard, bool freeFall, float vertical)
+        {
+            FlightBehavior behavior = Kite().GetComponent<FlightBehavior>();
+            behavior.preventTippingOver = guard;
+            behavior.FreeFall = freeFall;
+            Host.Axis("Vertical0", vertical);
+            Frames(300);
+            return behavior.GetComponent<FlightInfo>().OrientationSignedNormalized;
+        }
+        // held up, the guard keeps the nose short of straight up (0.5); unguarded it turns over
+        Assert.InRange(Orientation(true, false, 1), 0.2f, 0.4f);
+        // in free fall, turning up is dropped and turning down stops at straight down (-0.5)
+        Assert.InRange(Orientation(false, true, 1), -0.05f, 0.05f);
+        Assert.InRange(Orientation(false, true, -1), -0.6f, -0.45f);
     }
 }

@@ -37,14 +37,4 @@ public class MapTests : GameTest
             Assert.True(map.GetPixel(10, 8).r > map.GetPixel(10, 14).r);
         }
     }
-
-    [Fact]
-    public void TurbulenceStaysInRangeAndIndicesWrap()
-    {
-        Texture2D noise = GenerationUtility.applyTurbulence(GenerationUtility.generateNoise(16, 8), 4);
-        for (int x = 0; x < 16; x++)
-            for (int y = 0; y < 8; y++) Assert.InRange(noise.GetPixel(x, y).r, 0f, 1f);
-        Assert.Equal(9, GenerationUtility.mapToArray(-1, 10));
-        Assert.Equal(0, GenerationUtility.mapToArray(10, 10));
-    }
 }

@@ -43,8 +43,12 @@ public class OptionTests : GameTest
 
         screen.Toggle_screenshake.isOn = false;
         screen.Slider_lookahead.value = 3;
+        // the input toggles are exclusive both ways; switching kites below brings back the black kite's input 1
         screen.Toggle_Input2.isOn = true;
         Assert.False(screen.Toggle_Input1.isOn);
+        screen.Toggle_Input1.isOn = true;
+        Assert.False(screen.Toggle_Input2.isOn);
+        screen.Toggle_Input2.isOn = true;
         screen.Toggle_Invert.isOn = true;
         screen.switchPlayers();
         Assert.True(screen.Toggle_Input1.isOn && !screen.Toggle_Input2.isOn && !screen.Toggle_Invert.isOn);
@@ -65,7 +69,7 @@ public class OptionTests : GameTest
     }
 
     [Fact]
-    public void DefaultsUnknownNamesAndTheExclusiveInputToggles()
+    public void StorageDefaultsAndUnknownNames()
     {
         OptionStorage storage = null;
         Scene(() => storage = PlayScene.Object("Options", 0, 0, typeof(OptionStorage)).GetComponent<OptionStorage>());
@@ -77,16 +81,6 @@ public class OptionTests : GameTest
         Assert.Equal(-1, storage.getFloatFromName("Unknown"));
         Assert.False(storage.updateIntWithName("Unknown", 3));
         Assert.Equal(-1, storage.getIntFromName("Unknown"));
-
-        OptionScreen screen = new GameObject("Screen", typeof(OptionScreen)).GetComponent<OptionScreen>();
-        screen.Toggle_Input1 = new GameObject("1", typeof(Toggle)).GetComponent<Toggle>();
-        screen.Toggle_Input2 = new GameObject("2", typeof(Toggle)).GetComponent<Toggle>();
-        screen.Toggle_Input2.isOn = true;
-        screen.HandleInput(1);
-        Assert.True(screen.Toggle_Input1.isOn && !screen.Toggle_Input2.isOn);
-        screen.Toggle_Input2.isOn = true;
-        screen.HandleInput(2);
-        Assert.True(screen.Toggle_Input2.isOn && !screen.Toggle_Input1.isOn);
     }
 
     [Fact]

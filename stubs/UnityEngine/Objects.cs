@@ -44,7 +44,6 @@ namespace UnityEngine
         public override int GetHashCode() => id;
         public override string ToString() => name;
 
-        public static GameObject Instantiate(GameObject original) => Host.Copy(original, null, null, Quaternion.identity);
         public static GameObject Instantiate(GameObject original, Transform parent) => Host.Copy(original, parent, null, Quaternion.identity);
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Host.Copy(original, null, position, rotation);
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent) => Host.Copy(original, parent, position, rotation);
@@ -69,7 +68,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -173,7 +171,7 @@ namespace UnityEngine
         public Vector3 localScale { get => scale; set => scale = value; }
         public Vector3 right => rot * Vector3.right;
         public Vector3 up => rot * Vector3.up;
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         /// <summary>Keeps the world position.</summary>
         public void SetParent(Transform newParent)
