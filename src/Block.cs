@@ -38,9 +38,10 @@ public class Block : MonoBehaviour
 		// Non-spawnable blocks keep any BlockContent assigned by hand.
 		if (spawnable) {
 			List<GameObject> temp = new List<GameObject>(library.getAllWindStrength(windLevel));
-			// Content must match both wind and reward level; if none match, choice is empty and
-			// indexing it throws.
+			// Content must match both wind and reward level; if none match, the block stays empty.
 			GameObject[] choice = BlockContentLibrary.getAllRewardLevel(temp, rewardLevel);
+			if (choice.Length == 0)
+				return;
 			// The small offset keeps the index below choice.Length.
 			float rand = UnityEngine.Random.Range(0f, choice.Length - 0.0001f);
 			BlockContent = choice [Mathf.FloorToInt (rand)];

@@ -143,7 +143,8 @@ public class BlockManager : MonoBehaviour
 		}
         for (int i = 0; i < blocks.Length; i++)
 		{
-			DestroyImmediate(blocks[i].gameObject);
+			if (blocks[i] != null)
+				DestroyImmediate(blocks[i].gameObject);
 		}
         // A one-slot placeholder; initFieldRuntime replaces it.
         blocks = new Block[1];
@@ -241,9 +242,8 @@ public class BlockManager : MonoBehaviour
         Vector2 relPos = mapToCoordinateSystem(position);
         int temp = Mathf.FloorToInt(relPos.x / blockSize);
         float dif = (relPos.x / blockSize) - temp;
-        // dif is always below 1, so with blockSize 50 it is always below 25 and the floored value
-        // is always used.
-        if (dif < blockSize / 2f)
+        // dif is the fraction within the block, so the coordinate is rounded to the nearest block.
+        if (dif < 0.5f)
         {
             target.x = temp;
         }
@@ -254,7 +254,7 @@ public class BlockManager : MonoBehaviour
 
         temp = Mathf.FloorToInt(relPos.y / blockSize);
         dif = (relPos.y / blockSize) - temp;
-        if (dif < blockSize / 2f)
+        if (dif < 0.5f)
         {
             target.y = temp;
         }

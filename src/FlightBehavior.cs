@@ -148,7 +148,7 @@ public class FlightBehavior : MonoBehaviour
                 {
                     float _GiveAWayDist = 0.05f;
                     // A 0.05 margin lets the damping begin slightly before the exact middle.
-                    factor = Mathf.Clamp01(factor * (1 + _GiveAWayDist) - _GiveAWayDist);
+                    factor = Mathf.Clamp01(Mathf.Abs(factor) * (1 + _GiveAWayDist) - _GiveAWayDist);
 
                     factor = Mathf.Abs(factor / cutoffCone);
                     // Smooth ease-out: with a factor of 0.5, the torque is scaled by 0.75.
@@ -165,7 +165,7 @@ public class FlightBehavior : MonoBehaviour
             // Direction-based input rotates the velocity by the input angle, changing direction
             // without changing speed.
             if(TorqueCors != 0)
-                RBOwn.velocity = Quaternion.Euler(0,0, Controls.ForcesFromInput.Angular) * RBOwn.velocity;
+                RBOwn.velocity = Quaternion.Euler(0,0, TorqueCors * Controls.MaxTorqueFromInput) * RBOwn.velocity;
         }
         else
         {
@@ -360,7 +360,7 @@ public class FlightBehavior : MonoBehaviour
                                     AngularDragFromOrientation, 4,
                                     AngularDragFromSpeed, 0.5f,
                                     AngularDragFromFlightPattern, 1,
-                                    AngularDragFromInput, Controls.InputStrength
+                                    AngularDragFromInput, Controls != null ? Controls.InputStrength : 0
                                 });
 
         // Drag control moves 20% of the way toward the target each step.

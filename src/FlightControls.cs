@@ -122,8 +122,8 @@ public class FlightControls : MonoBehaviour
                     // Dragging upward gives negative input, so up and down are inverted relative
                     // to the screen.
                     dy *= -1;
-                    ax = dy;
-                    ay = dy;
+                    ax = dy / 2;
+                    ay = dy / 2;
                 }
 
                 if (Input.GetTouch(i).position.x > Screen.width / 2f && InputSchemeIndex == 2) {
@@ -137,13 +137,9 @@ public class FlightControls : MonoBehaviour
 
                     dy = Mathf.Clamp(dy, -1, 1);
                     dy *= -1;
-                    ax = dy;
-                    ay = dy;
+                    ax = dy / 2;
+                    ay = dy / 2;
                 }
-                // This halving runs once per touch, so with two touches down both axes end up at a
-                // quarter of their value.
-                ax /= 2;
-                ay /= 2;
             }
         }
         else {

@@ -68,13 +68,14 @@ public class OptionWrapper : MonoBehaviour {
     //initialize default path and default objects
     private void initXML()
     {
-        // Writes the default entries to the path on every Awake, so Load then reads these
-        // defaults, not earlier saved options.
+        // The default entries are written only when the file does not exist yet, so Load reads
+        // earlier saved options.
         data = new ObjectDataBase();
 
         // set any default values here, but keep in mind you would need to save it (in most applications)
         data.list.Add(new XMLObject("option name", "type", "content"));
         data.list.Add(new XMLObject("option2 name", "type2", "content2"));
-        Save();
+        if (!File.Exists(path))
+            Save();
     }
 }

@@ -65,11 +65,11 @@ public class Stats : MonoBehaviour {
             upgradeSimple.upgrades[i].isActive = false;
             upgradeSimple.upgrades[i].isBought = false;
             upgradeSimple.upgrades[i].Save();
-            SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
-            PlayerPrefs.SetInt("Directional Input 1", 0);
-            PlayerPrefs.SetInt("Directional Input 2", 0);
-            PlayerPrefs.SetInt("Prevent Tipping", 0);
         }
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+        PlayerPrefs.SetInt("Directional Input 1", 0);
+        PlayerPrefs.SetInt("Directional Input 2", 0);
+        PlayerPrefs.SetInt("Prevent Tipping", 0);
     }
 
     public void resetCurrentBirds() {

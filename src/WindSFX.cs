@@ -56,10 +56,10 @@ public class WindSFX : MonoBehaviour
         AudioSource[] sources = GetComponents<AudioSource>();
         foreach(AudioSource s in sources)
         {
-            // A source with no clip stops the search, so sources after it are not assigned.
+            // A source with no clip is skipped.
             if(s.clip == null)
             {
-                return;
+                continue;
             }
             // Each source is matched by its mixer group; initialPitches uses index 0 light, 1
             // medium, 2 heavy.

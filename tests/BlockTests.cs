@@ -60,11 +60,17 @@ public class BlockTests : GameTest
     public void TheAreaWrapsAtTheMapsEdges()
     {
         BlockManager manager = null;
-        Scene(() => manager = Manager(PlayScene.Object("Player", 0, 0)));
+        Scene(() =>
+        {
+            manager = Manager(PlayScene.Object("Player", 0, 0));
+            // reward level 2 at wind level 1: the library has no content for it
+            manager.rewardMap.SetPixel(9, 3, new Color(0, 0, 0.45f));
+        });
         Frames(2);
         Assert.Equal(46, manager.blocks.Count(b => b.active));
         Assert.True(manager.blocks[9 + 10 * 3].active);
         Assert.True(manager.blocks[0 + 10 * 6].active);
+        Assert.Equal(45, Object.FindObjectsOfType<BlockContent>().Length);
     }
 
     [Fact]
@@ -106,5 +112,10 @@ public class BlockTests : GameTest
         manager.cleanField();
         Frames(1);
         Assert.Empty(manager.GetComponentsInChildren<Block>());
+
+        // play mode after cleaning in the editor starts from the one-slot placeholder
+        manager.enabled = true;
+        Frames(1);
+        Assert.Equal(46, manager.blocks.Count(b => b.active));
     }
 }

@@ -73,6 +73,8 @@ public class FlightTests : GameTest
         left.GetComponent<FlightControls>().InputSchemeIndex = 1;
         right.GetComponent<FlightControls>().InputSchemeIndex = 2;
         Host.Touches.Add(new Touch { position = new Vector2(100, 500), phase = TouchPhase.Began });
+        // the other player's touch on the right half leaves the left kite's input as it is
+        Host.Touches.Add(new Touch { position = new Vector2(1800, 500), phase = TouchPhase.Began });
         Frames(1);
         // dragged up by half of 5% of the screen height: full scale is 54 px
         Host.Touches[0] = new Touch { position = new Vector2(100, 527), phase = TouchPhase.Moved };
@@ -95,10 +97,43 @@ public class FlightTests : GameTest
             Frames(300);
             return behavior.GetComponent<FlightInfo>().OrientationSignedNormalized;
         }
-        // held up, the guard keeps the nose short of straight up (0.5); unguarded it turns over
-        Assert.InRange(Orientation(true, false, 1), 0.2f, 0.4f);
+        // held up, the guard eases the turn and keeps the nose short of straight up (0.5); unguarded it turns over
+        Assert.InRange(Orientation(true, false, 1), 0.4f, 0.5f);
         // in free fall, turning up is dropped and turning down stops at straight down (-0.5)
         Assert.InRange(Orientation(false, true, 1), -0.05f, 0.05f);
         Assert.InRange(Orientation(false, true, -1), -0.6f, -0.45f);
+
+        // a direction-based turn toward straight up from 60 degrees is eased by the guard to 0.75 of the input angle
+        float Heading(bool guard, out float input)
+        {
+            GameObject kite = Kite();
+            kite.transform.rotation = Quaternion.Euler(0, 0, 60);
+            kite.GetComponent<Rigidbody2D>().velocity = (Vector2)(Quaternion.Euler(0, 0, 60) * Vector3.right * 10);
+            FlightControls controls = kite.GetComponent<FlightControls>();
+            controls.UseDirectionBasedInput = true;
+            Host.Set(controls, "responsiveness", 3f);
+            kite.GetComponent<FlightBehavior>().preventTippingOver = guard;
+            Host.Axis("Vertical0", 1);
+            Frames(1);
+            input = controls.ForcesFromInput.Angular;
+            Frames(1);
+            return Vector2.SignedAngle(Vector2.right, kite.GetComponent<Rigidbody2D>().velocity);
+        }
+        float guarded = Heading(true, out float angle);
+        Assert.InRange((guarded - Heading(false, out _)) / angle, -0.3f, -0.2f);
+    }
+
+    [Fact]
+    public void AFlierWithoutControlsStillFlies()
+    {
+        GameObject flier = null;
+        Scene(() =>
+        {
+            flier = PlayScene.Kite("Flier", 0, 100, null);
+            Object.DestroyImmediate(flier.GetComponent<FlightControls>());
+        });
+        Frames(25);
+        Assert.True(flier.GetComponent<FlightInfo>().Speed > 1);
+        Assert.True(flier.GetComponent<Rigidbody2D>().drag > 0);
     }
 }

@@ -99,8 +99,9 @@ public class OptionTests : GameTest
         storage.SaveOptions();
         Assert.Contains("<objectType>float</objectType>", File.ReadAllText("Assets/Options/Options.xml"));
 
-        OptionWrapper.optionWrapper.Load();
-        storage.loadOptions();
+        // the saved options are loaded again when the scene starts anew
+        Host.Load(0);
+        Frames(1);
         Assert.Equal(2.5f, storage.getFloatFromName("option name"));
         Assert.True(storage.getBoolFromName("option2 name"));
         Assert.Equal(7, new BasicOption(new BasicOption("i", 7).convert()).objectContent);
