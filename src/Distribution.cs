@@ -68,9 +68,9 @@ Texture2D dist = new Texture2D(Mathf.FloorToInt(resolution.x),Mathf.FloorToInt(r
  dist.LoadImage(File.ReadAllBytes(Application.dataPath +"/Spawning/Noises/Noise"+Mathf.FloorToInt(randomNoise01)+".png"));
 // All maps share this base shaping; the per-map distributions and the floor removal are applied
 // after it, in that order.
-Texture2D tex = EditUitlity.applyCurve(dist, pimarySaveZone, distributionAroundMajorCurves, distributionAroundMajorCurvesDistance);
- tex = EditUitlity.applyDistribution(tex,windDistributionHeight, true);
-            tex = EditUitlity.removeFloor(tex,floor);
+Texture2D tex = EditUtility.applyCurve(dist, pimarySaveZone, distributionAroundMajorCurves, distributionAroundMajorCurvesDistance);
+ tex = EditUtility.applyDistribution(tex,windDistributionHeight, true);
+            tex = EditUtility.removeFloor(tex,floor);
 byte[] bytes = tex.EncodeToPNG();
 File.WriteAllBytes(Application.dataPath +"/Spawning/Noises/Wind.png", bytes);    
 }
@@ -86,12 +86,12 @@ break;
 }
 Texture2D dist = new Texture2D(Mathf.FloorToInt(resolution.x),Mathf.FloorToInt(resolution.y));
  dist.LoadImage(File.ReadAllBytes(Application.dataPath +"/Spawning/Noises/Noise"+Mathf.FloorToInt(randomNoise01)+".png"));
-Texture2D tex = EditUitlity.applyCurve(dist, pimarySaveZone, distributionAroundMajorCurves, distributionAroundMajorCurvesDistance);
- tex = EditUitlity.applyDistribution(tex,rewardDistributionHeight, true);
+Texture2D tex = EditUtility.applyCurve(dist, pimarySaveZone, distributionAroundMajorCurves, distributionAroundMajorCurvesDistance);
+ tex = EditUtility.applyDistribution(tex,rewardDistributionHeight, true);
         // Reward uses both height and distance curves; wind uses only height, threat only
         // distance.
-        tex = EditUitlity.applyDistribution(tex,rewardDistributionDistance, false);
-                    tex = EditUitlity.removeFloor(tex,floor);
+        tex = EditUtility.applyDistribution(tex,rewardDistributionDistance, false);
+                    tex = EditUtility.removeFloor(tex,floor);
             
 byte[] bytes = tex.EncodeToPNG();
 File.WriteAllBytes(Application.dataPath +"/Spawning/Noises/RewardLevel.png", bytes);    
@@ -108,9 +108,9 @@ break;
 }
 Texture2D dist = new Texture2D(Mathf.FloorToInt(resolution.x),Mathf.FloorToInt(resolution.y));
  dist.LoadImage(File.ReadAllBytes(Application.dataPath +"/Spawning/Noises/Noise"+Mathf.FloorToInt(randomNoise01)+".png"));
-Texture2D tex = EditUitlity.applyCurve(dist, pimarySaveZone, distributionAroundMajorCurves, distributionAroundMajorCurvesDistance);
- tex = EditUitlity.applyDistribution(tex,threatDistributionDistance, false);
- tex = EditUitlity.removeFloor(tex,floor);
+Texture2D tex = EditUtility.applyCurve(dist, pimarySaveZone, distributionAroundMajorCurves, distributionAroundMajorCurvesDistance);
+ tex = EditUtility.applyDistribution(tex,threatDistributionDistance, false);
+ tex = EditUtility.removeFloor(tex,floor);
 
 byte[] bytes = tex.EncodeToPNG();
 File.WriteAllBytes(Application.dataPath +"/Spawning/Noises/ThreatLevel.png", bytes);    

@@ -215,7 +215,7 @@ public class FlightBehavior : MonoBehaviour
         weights[11] = FPOwn.PatternNormalized.Tumble;
 
 
-        float influence = Math01.RMEXP_Weightened(2, weights); 
+        float influence = Math01.RMEXP_Weighted(2, weights); 
             // This overwrites the weighted result, so only Glide sets the gravity scale: a glide
             // value of 0.5 leaves 75% of gravity.
             influence = 1 - Mathf.Pow(FPOwn.Pattern.Glide,2);
@@ -295,7 +295,7 @@ public class FlightBehavior : MonoBehaviour
         momentum = Mathf.Min(maxMomentum, momentum); //customization allowed
 
         // Blended per pattern: Rest clears momentum, and Fall and Tumble let it decay.
-        momentum = Math01.RMEXP_Weightened(4, new float[]{ momentum, pn.NoseDive,
+        momentum = Math01.RMEXP_Weighted(4, new float[]{ momentum, pn.NoseDive,
                                                             momentum, pn.Climb,
                                                             momentum, pn.Glide,
                                                             0, pn.Rest,
@@ -325,7 +325,7 @@ public class FlightBehavior : MonoBehaviour
         v *= k;
 
         //floatstate
-        v = Math01.RMEXP_Weightened(1, new float[]{   v, FPOwn.PatternNormalized.Glide,
+        v = Math01.RMEXP_Weighted(1, new float[]{   v, FPOwn.PatternNormalized.Glide,
                                                         v, FPOwn.PatternNormalized.Fall,
                                                         v, FPOwn.PatternNormalized.NoseDive,
                                                         0.5f * v, FPOwn.PatternNormalized.Climb,
@@ -346,7 +346,7 @@ public class FlightBehavior : MonoBehaviour
 
         AngularDragFromSpeed = Info.SpeedNonLinear;
 
-        AngularDragFromFlightPattern = (Math01.RMQ_Normalized_Weightened(new float[]{
+        AngularDragFromFlightPattern = (Math01.RMQ_Normalized_Weighted(new float[]{
                                                                                     0, FPOwn.Pattern.Rest,
                                                                                     0.5f, FPOwn.Pattern.Glide,
                                                                                     0.5f, FPOwn.Pattern.NoseDive,
@@ -355,7 +355,7 @@ public class FlightBehavior : MonoBehaviour
 
 
         // Orientation is weighted most; input adds drag in proportion to input strength.
-        float AngularDrag = Math01.RMQ_Normalized_Weightened(new float[]
+        float AngularDrag = Math01.RMQ_Normalized_Weighted(new float[]
                                 {
                                     AngularDragFromOrientation, 4,
                                     AngularDragFromSpeed, 0.5f,

@@ -8,16 +8,16 @@ public struct FPIndicators
     : this(i[0], i[1], i[2], i[3], i[4], i[5]) { }
 
     /// <summary>
-    /// Values at or below PRECISSION, including negatives, are stored as 0.
+    /// Values at or below PRECISION, including negatives, are stored as 0.
     /// </summary>
     internal FPIndicators(float rest, float glide, float nosedive, float climb, float fall, float tumble)
     {
-        Rest = rest > FlightPattern.PRECISSION ? rest : 0;
-        Glide = glide > FlightPattern.PRECISSION ? glide : 0;
-        NoseDive = nosedive > FlightPattern.PRECISSION ? nosedive : 0;
-        Climb = climb > FlightPattern.PRECISSION ? climb : 0;
-        Fall = fall > FlightPattern.PRECISSION ? fall : 0;
-        Tumble = tumble > FlightPattern.PRECISSION ? tumble : 0;
+        Rest = rest > FlightPattern.PRECISION ? rest : 0;
+        Glide = glide > FlightPattern.PRECISION ? glide : 0;
+        NoseDive = nosedive > FlightPattern.PRECISION ? nosedive : 0;
+        Climb = climb > FlightPattern.PRECISION ? climb : 0;
+        Fall = fall > FlightPattern.PRECISION ? fall : 0;
+        Tumble = tumble > FlightPattern.PRECISION ? tumble : 0;
     }
 
     public int Length
@@ -57,7 +57,7 @@ public class FlightPattern : MonoBehaviour
 
     [Header("Flight Pattern Classification")]
     public static readonly int INDICATORCOUNT = 6;
-    public static readonly float PRECISSION = 0.0001f;
+    public static readonly float PRECISION = 0.0001f;
 
 
     [Tooltip("indicates how much the current movement resembles an object at rest")]
@@ -83,7 +83,7 @@ public class FlightPattern : MonoBehaviour
     public AnimationCurve IndicatorDecay;
 
     private FPIndicators currentFlightPattern = new FPIndicators();
-    private FPIndicators currentFlighPatternNormalized = new FPIndicators();
+    private FPIndicators currentFlightPatternNormalized = new FPIndicators();
 
     public int Length
     {
@@ -92,7 +92,7 @@ public class FlightPattern : MonoBehaviour
 
     public float Precision
     {
-        get { return PRECISSION; }
+        get { return PRECISION; }
     }
 
     public FPIndicators Pattern
@@ -102,7 +102,7 @@ public class FlightPattern : MonoBehaviour
 
     public FPIndicators PatternNormalized
     {
-        get { return currentFlighPatternNormalized; }
+        get { return currentFlightPatternNormalized; }
     }
 
     private float this[int index] {
@@ -175,7 +175,7 @@ public class FlightPattern : MonoBehaviour
         else {
             max = 0;
         }
-        currentFlighPatternNormalized = currentFlightPattern * max;
+        currentFlightPatternNormalized = currentFlightPattern * max;
 
     }
 
@@ -190,8 +190,8 @@ public class FlightPattern : MonoBehaviour
         // Rest drops to 0 once speed reaches 1 unit/s or the rotation since the last step reaches
         // 15 degrees.
         float relativeSlowness = 1 - Mathf.Clamp01(Info.Speed);
-        float notRoatating = 1 - Mathf.Clamp01(Mathf.Abs(Info.RotationLastSigned / 15));
-        float val = Mathf.Pow(relativeSlowness * notRoatating, 1 / 2f);
+        float notRotating = 1 - Mathf.Clamp01(Mathf.Abs(Info.RotationLastSigned / 15));
+        float val = Mathf.Pow(relativeSlowness * notRotating, 1 / 2f);
         FPRest = Mathf.Lerp(FPRest, val, 0.2f);
     }
 

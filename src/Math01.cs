@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class Math01
 {
-    public static float RMEXP_Weightened(float exponent, float[] pairs)
+    public static float RMEXP_Weighted(float exponent, float[] pairs)
     {
         float sum = 0;
         float weights = 0;
@@ -25,11 +25,11 @@ public static class Math01
     //root mean square with every weight 1
     public static float RMQ_Normalized(float[] values)
     {
-        return RMEXP_Weightened(2, values.SelectMany(v => new[] { v, 1f }).ToArray());
+        return RMEXP_Weighted(2, values.SelectMany(v => new[] { v, 1f }).ToArray());
     }
 
-    public static float RMQ_Normalized_Weightened(float[] pairs)
+    public static float RMQ_Normalized_Weighted(float[] pairs)
     {
-        return RMEXP_Weightened(2, pairs);
+        return RMEXP_Weighted(2, pairs);
     }
 }

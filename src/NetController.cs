@@ -52,11 +52,11 @@ public class NetController : MonoBehaviour
         // Each new link is jointed to the previous one, so the chain hangs from the origin link.
         for (int j = 1; j <= _linksPerCharacter; j++)
         {
-            var newHalf = (DistanceJoint2D)Instantiate(_linkPrefab, origin + j * offset, Quaternion.identity, transform).GetComponent<DistanceJoint2D>();
-            newHalf.distance = distance;
-            newHalf.connectedBody = half.Last();
+            var newLink = (DistanceJoint2D)Instantiate(_linkPrefab, origin + j * offset, Quaternion.identity, transform).GetComponent<DistanceJoint2D>();
+            newLink.distance = distance;
+            newLink.connectedBody = half.Last();
 
-            half.Add(newHalf.GetComponent<Rigidbody2D>());
+            half.Add(newLink.GetComponent<Rigidbody2D>());
         }
 
         endPoint.distance = distance;

@@ -85,14 +85,14 @@ public class RecordStats : MonoBehaviour
 		PlayerPrefs.SetFloat(name, PlayerPrefs.GetFloat(name, initialValue) + value);
 	}
 
-	private void ReplaceStatIfLarger(Statistic s, float value, float initalValue = 0f)
+	private void ReplaceStatIfLarger(Statistic s, float value, float initialValue = 0f)
 	{
-		ReplaceStatIf(s, value, (v,stat) => v > stat, initalValue);
+		ReplaceStatIf(s, value, (v,stat) => v > stat, initialValue);
 	}
 
-	private void ReplaceStatIfSmaller(Statistic s, float value, float initalValue = 0f)
+	private void ReplaceStatIfSmaller(Statistic s, float value, float initialValue = 0f)
 	{
-		ReplaceStatIf(s, value, (v,stat) => v < stat, initalValue);
+		ReplaceStatIf(s, value, (v,stat) => v < stat, initialValue);
 	}
 
 	/// <summary>

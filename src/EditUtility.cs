@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Shapes a grey map by curves read at u = x / width and v = y / height of each pixel.
 /// </summary>
-public static class EditUitlity
+public static class EditUtility
 {
     public static Texture2D applyCurve(Texture2D tex, AnimationCurve primarySaveZone, AnimationCurve aroundMajorCurves, AnimationCurve aroundMajorCurvesDistance)
     {
