@@ -87,7 +87,7 @@ public class BGMCarrier : MonoBehaviour
 
         StartCoroutine(SwitchToLevelBGM());
     }
-    public System.Collections.IEnumerator SwitchToLevelBGM()
+    public IEnumerator SwitchToLevelBGM()
     {
         state = AudioState.switchingToLevel;
         MenuSource.Stop();
@@ -122,7 +122,7 @@ public class BGMCarrier : MonoBehaviour
     /// Fades level music out over 3 unscaled seconds, so it still runs while the game is paused,
     /// then starts menu music.
     /// </summary>
-    public System.Collections.IEnumerator SwitchToMenuBGM()
+    public IEnumerator SwitchToMenuBGM()
     {
         state = AudioState.switchingToMenu;
 

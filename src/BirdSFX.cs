@@ -17,7 +17,7 @@ public class BirdSFX : MonoBehaviour
     /// Maps a sound identifier to the time its current clip ends; shared by all birds so the same
     /// sound never overlaps across birds.
     /// </summary>
-    private static readonly System.Collections.Generic.Dictionary<string, float> SOURCEACTIVE = new System.Collections.Generic.Dictionary<string, float>();
+    private static readonly Dictionary<string, float> SOURCEACTIVE = new Dictionary<string, float>();
 
     [Header("Knockout SFX")]
     [Tooltip("AudioSource components playing a KO sound /n must output to this mixer group")]

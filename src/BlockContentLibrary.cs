@@ -21,13 +21,11 @@ public class BlockContentLibrary : MonoBehaviour
 
 	public static GameObject[] getAllWindStrength(List<GameObject> list, int value)
     {
-        GameObject[] temp = list.FindAll(block => block.GetComponent<BlockContent>().windLevel == value).ToArray();
-        return temp;
+        return list.FindAll(block => block.GetComponent<BlockContent>().windLevel == value).ToArray();
     }
 
 	public static GameObject[] getAllRewardLevel(List<GameObject> list, int value)
     {
-        GameObject[] temp = list.FindAll(block => block.GetComponent<BlockContent>().rewardLevel == value).ToArray();
-        return temp;
+        return list.FindAll(block => block.GetComponent<BlockContent>().rewardLevel == value).ToArray();
     }
 }

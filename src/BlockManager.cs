@@ -237,7 +237,7 @@ public class BlockManager : MonoBehaviour
 
     private Vector2 getBlockCoordinatesFromPosition(Vector2 position)
     {
-        Vector2 target = new Vector2(0,0);
+        Vector2 target = Vector2.zero;
 
         Vector2 relPos = mapToCoordinateSystem(position);
         int temp = Mathf.FloorToInt(relPos.x / blockSize);

@@ -36,7 +36,7 @@ public class FatBird : Bird
                 // The body is made dynamic so the force from push takes effect.
                 GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
                 knocked = true;
-                push(new Vector2(1, 0));
+                push(Vector2.right);
             }
         }
     }

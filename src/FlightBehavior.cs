@@ -116,8 +116,8 @@ public class FlightBehavior : MonoBehaviour
     {
         AngularDragFromInput = 0;
 
-        // Input torque as a fraction of its maximum, so it can be scaled down and rebuilt at line
-        // 690.
+        // Input torque as a fraction of its maximum, so it can be scaled down and rebuilt at the
+        // end.
         float TorqueCors = Controls.ForcesFromInput.Angular / Controls.MaxTorqueFromInput;
 
         if (FreeFall)

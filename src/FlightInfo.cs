@@ -126,8 +126,6 @@ public class FlightInfo : MonoBehaviour
 
         Controls = GetComponent<FlightControls>();
 
-        string val = ID.ToString("0");
-
         if (ID % 2 == 0) {
             textOffset.x *= -0.5f;
         }

@@ -52,7 +52,7 @@ public class NetController : MonoBehaviour
         // Each new link is jointed to the previous one, so the chain hangs from the origin link.
         for (int j = 1; j <= _linksPerCharacter; j++)
         {
-            var newLink = (DistanceJoint2D)Instantiate(_linkPrefab, origin + j * offset, Quaternion.identity, transform).GetComponent<DistanceJoint2D>();
+            var newLink = Instantiate(_linkPrefab, origin + j * offset, Quaternion.identity, transform).GetComponent<DistanceJoint2D>();
             newLink.distance = distance;
             newLink.connectedBody = half.Last();
 

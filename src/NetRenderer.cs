@@ -71,6 +71,6 @@ public class NetRenderer : MonoBehaviour
         Vector4 v2dir = (linkBasePos - convexHull[0]);
         float angle = Vector2.SignedAngle(v2dir, Vector2.right) * Mathf.Deg2Rad;
 
-        _netMaterial.SetVector(_netBaseId, ((Vector4)v2dir).With(null, null, Mathf.Sin(angle), Mathf.Cos(angle)));
+        _netMaterial.SetVector(_netBaseId, v2dir.With(null, null, Mathf.Sin(angle), Mathf.Cos(angle)));
     }
 }

@@ -23,9 +23,9 @@ public class Windzone : MonoBehaviour
         Gizmos.DrawRay(pos, new Vector3(direction.x, direction.y, 0).normalized*strength);
         // The two arrowhead strokes are the ray direction turned by ±30°, drawn at the tip of the
         // ray.
-        Vector3 up = Quaternion.LookRotation((Vector3)(direction)) * Quaternion.Euler(210, 0, 0) * new Vector3(0, 0, 1);
-        Vector3 down = Quaternion.LookRotation((Vector3)(direction)) * Quaternion.Euler(150, 0, 0) * new Vector3(0, 0, 1);
-        Gizmos.DrawRay(pos + new Vector3(direction.x, direction.y, 0).normalized * strength, up*1);
-        Gizmos.DrawRay(pos + new Vector3(direction.x, direction.y, 0).normalized * strength, down*1);
+        Vector3 up = Quaternion.LookRotation(direction) * Quaternion.Euler(210, 0, 0) * Vector3.forward;
+        Vector3 down = Quaternion.LookRotation(direction) * Quaternion.Euler(150, 0, 0) * Vector3.forward;
+        Gizmos.DrawRay(pos + new Vector3(direction.x, direction.y, 0).normalized * strength, up);
+        Gizmos.DrawRay(pos + new Vector3(direction.x, direction.y, 0).normalized * strength, down);
     }
 }
